@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class sc : MonoBehaviour {
+
+	void Start () {
+	}
+
+	void Update () {
+	}
+}
