@@ -171,10 +171,10 @@ public class readTextFile : MonoBehaviour
 		for(int j = 0;j<resultArray.Length;j++) // go trough each line of TextFile
 		{
 
-			// Each line must hold exactly seven characters of time, then three characters before
-			// the lyric, as in "00:12.3 | Hi"; the lyric begins at character 10. A shorter line
-			// throws here.
-			timeArray[j] =resultArray[j].Substring(0,7); // extract and save into corresponding array
+			// Each line must hold exactly seven characters of time, minutes:seconds, then three
+			// characters before the lyric, as in "00:12.3 | Hi"; the lyric begins at character 10.
+			// The time is kept in seconds. A shorter line throws here.
+			timeArray[j] =(int.Parse(resultArray[j].Substring(0,2))*60+float.Parse(resultArray[j].Substring(3,4))).ToString(); // extract and save into corresponding array
 			textArray[j] =resultArray[j].Substring(10,(resultArray[j].Length-10)); // extract and save into corresponding array
 			
 		}
