@@ -43,6 +43,14 @@ public abstract class Scene
 		EngineHost.Step(Frame);
 	}
 
+	/// <summary>Escape down for one frame, then a frame for what that started.</summary>
+	protected static void Escape()
+	{
+		EngineHost.keys.Add(KeyCode.Escape);
+		EngineHost.Step(Frame);
+		EngineHost.Step(Frame);
+	}
+
 	protected static Sprite Blank(string name)
 	{
 		Sprite sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
