@@ -300,9 +300,9 @@ namespace UnityEngine
 			{
 				m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
 			}
-			catch (TargetInvocationException e)
+			catch (Exception e)
 			{
-				Debug.LogError(e.InnerException);
+				Debug.LogError(e.InnerException ?? e);
 			}
 		}
 	}

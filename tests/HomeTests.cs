@@ -223,7 +223,6 @@ public class HomeTests : Scene
 		Assert.Equal(new object[] { null, null, null, null }, AppOfFeed());
 
 		EngineHost.Reset();
-		xml = null;
 		feedUrl = Feed(false, "icon", "tablet", "banner");
 		Downloader();
 		AppOfFeed();
@@ -254,7 +253,6 @@ public class HomeTests : Scene
 		Assert.Equal("Sing along", banner.bannerTxt.text);
 
 		EngineHost.Reset();
-		xml = null;
 		feedUrl = Feed(true, "icon", "tablet", "missing");
 		Downloader();
 		Sprite shown = banner.bannerImg.sprite;
