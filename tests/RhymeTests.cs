@@ -7,13 +7,11 @@ public class RhymeTests : Scene
 	[Fact]
 	public void TapCyclesTheSpriteWithItsSoundAndWraps()
 	{
-		BBS_House1_Script house = Make<BBS_House1_Script>("house", -3);
-		house.gameObject.AddComponent<BoxCollider2D>();
+		BBS_House1_Script house = Tappable<BBS_House1_Script>("house", -3);
 		SpriteRenderer renderer = house.gameObject.AddComponent<SpriteRenderer>();
 		house.gameObject.AddComponent<AudioSource>().clip = Clip("knock", 5);
 		house.windowSprites.AddRange(new[] { Blank("a"), Blank("b"), Blank("c") });
-		BBS_gift_Script gift = Make<BBS_gift_Script>("gift", 3);
-		gift.gameObject.AddComponent<BoxCollider2D>();
+		BBS_gift_Script gift = Tappable<BBS_gift_Script>("gift", 3);
 		gift.gameObject.AddComponent<SpriteRenderer>();
 		gift.windowSprites.AddRange(new[] { Blank("shut"), Blank("open") });
 
@@ -34,8 +32,7 @@ public class RhymeTests : Scene
 	[Fact]
 	public void TapShowsTheNextChildAndWraps()
 	{
-		Gobj_ED_Script elves = Make<Gobj_ED_Script>("elves");
-		elves.gameObject.AddComponent<BoxCollider2D>();
+		Gobj_ED_Script elves = Tappable<Gobj_ED_Script>("elves");
 		elves.windowSprites.AddRange(new[] { new GameObject("e0"), new GameObject("e1") });
 
 		Tap(0);
@@ -49,8 +46,7 @@ public class RhymeTests : Scene
 	[Fact]
 	public void TreeShowsStarAndLightsForTwoSeconds()
 	{
-		Gobj_ED_Script1 tree = Make<Gobj_ED_Script1>("tree");
-		tree.gameObject.AddComponent<BoxCollider2D>();
+		Gobj_ED_Script1 tree = Tappable<Gobj_ED_Script1>("tree");
 		tree.ornaments = new GameObject("ornaments");
 		tree.star = new GameObject("star");
 		tree.treelight = new GameObject("treelight");
@@ -67,8 +63,7 @@ public class RhymeTests : Scene
 	public void ChimneySmokeStepsThroughColoursButNotWhileAnimating()
 	{
 		ParticleSystem smoke = Make<ParticleSystem>("house_smoke", 5);
-		HD_Chimney_Script chimney = Make<HD_Chimney_Script>("chimney");
-		chimney.gameObject.AddComponent<BoxCollider2D>();
+		HD_Chimney_Script chimney = Tappable<HD_Chimney_Script>("chimney");
 		Animator animator = chimney.gameObject.AddComponent<Animator>();
 
 		Tap(0);
@@ -90,8 +85,7 @@ public class RhymeTests : Scene
 	[Fact]
 	public void StarTapPlaysParticlesAndSoundUntilTheAnimationEnds()
 	{
-		IR_Star_Script star = Make<IR_Star_Script>("star");
-		star.gameObject.AddComponent<BoxCollider2D>();
+		IR_Star_Script star = Tappable<IR_Star_Script>("star");
 		AudioSource audio = star.gameObject.AddComponent<AudioSource>();
 		audio.clip = Clip("twinkle", 5);
 		star.particles = Make<ParticleSystem>("sparkles", 5);
@@ -109,8 +103,7 @@ public class RhymeTests : Scene
 	[Fact]
 	public void CharacterTapPlaysSoundAndAnimationAndEventClips()
 	{
-		characterTapScript jack = Make<characterTapScript>("jack");
-		jack.gameObject.AddComponent<BoxCollider2D>();
+		characterTapScript jack = Tappable<characterTapScript>("jack");
 		Animator animator = jack.gameObject.AddComponent<Animator>();
 		AudioSource audio = jack.gameObject.AddComponent<AudioSource>();
 		audio.clip = Clip("song", 5);
@@ -129,7 +122,7 @@ public class RhymeTests : Scene
 	public void HouseChimneySmokesForFourSeconds()
 	{
 		ParticleSystem smoke = Make<ParticleSystem>("smoke4", 5);
-		Make<jaj_house1_Script>("house1").gameObject.AddComponent<BoxCollider2D>();
+		Tappable<jaj_house1_Script>("house1");
 
 		EngineHost.Step(Frame);
 		Assert.False(smoke.enableEmission);
@@ -144,8 +137,7 @@ public class RhymeTests : Scene
 	[Fact]
 	public void TapPlaysTheObjectsSound()
 	{
-		playAudioOnTap bell = Make<playAudioOnTap>("bell");
-		bell.gameObject.AddComponent<BoxCollider2D>();
+		playAudioOnTap bell = Tappable<playAudioOnTap>("bell");
 		AudioSource audio = bell.gameObject.AddComponent<AudioSource>();
 		audio.clip = Clip("ding", 1);
 

@@ -27,6 +27,14 @@ public abstract class Scene
 		return go.AddComponent<T>();
 	}
 
+	/// <summary>An object that a tap hits: a 1 x 1 box collider around (x, 0).</summary>
+	protected static T Tappable<T>(string name, float x = 0) where T : Component, new()
+	{
+		T script = Make<T>(name, x);
+		script.gameObject.AddComponent<BoxCollider2D>();
+		return script;
+	}
+
 	protected static void Run(float seconds)
 	{
 		for (float t = 0; t < seconds; t += Frame)
