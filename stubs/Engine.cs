@@ -221,7 +221,6 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToList())
 				if (c.Due && !c.Resume())
 					coroutines.Remove(c);
-			coroutines.RemoveAll(c => !c.owner);
 			foreach (var invoke in invokes.Where(i => i.due <= time).ToList())
 			{
 				invokes.Remove(invoke);
