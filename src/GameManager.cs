@@ -27,9 +27,8 @@ public class GameManager : MonoBehaviour {
 	void Update () {
 
 		
-		// GetKey, not GetKeyDown, so LoadLevel is called on every frame the key is held until the
-		// scene changes.
-		if (Input.GetKey(KeyCode.Escape)) 
+		// GetKeyDown, so a press held over the scene change does not go back in the next scene too.
+		if (Input.GetKeyDown(KeyCode.Escape)) 
 		{
 			if(Application.loadedLevel == 1)
 			{

@@ -43,8 +43,9 @@ public class Homescript : MonoBehaviour
 	void Update () 
 	{
 		
-		// GetKey is true on every frame the key is held, not just the first.
-		if (Input.GetKey("escape")) 
+		// GetKeyDown is true on the first frame only, so a held press that closes the ad does not also
+		// ask to exit.
+		if (Input.GetKeyDown("escape")) 
 		{
 			if(ButtonIconScript.interstitialAdsShowing)
 			{

@@ -71,7 +71,7 @@ public class IR_Star_Script : MonoBehaviour {
 	//Method used to stop the audio
 	private void stopAudio()
 	{
-		if(this.GetComponent<AudioSource>() && (!this.GetComponent<AudioSource>().isPlaying))
+		if(this.GetComponent<AudioSource>() && this.GetComponent<AudioSource>().isPlaying)
 		{
 			this.GetComponent<AudioSource>().Stop();
 		}

@@ -189,8 +189,8 @@ public class XmlDownloaderUnityScript : MonoBehaviour{
 		}
 		Debug.Log ("isLoadingInterstialAd=" + isLoadingInterstialAd);
 
-		// isLoadingInterstialAd is cleared only in AdClickedOrCloseBtnClicked, so at most one
-		// interstitial is fetched per shown ad.
+		// isLoadingInterstialAd is cleared in AdClickedOrCloseBtnClicked, or when no ad could be
+		// loaded, so at most one interstitial is fetched per shown ad.
 		if(!isLoadingInterstialAd)
 		{
 			Debug.Log ("Downloading Interstitial");
@@ -261,8 +261,22 @@ public class XmlDownloaderUnityScript : MonoBehaviour{
 		string appName=string.Empty;
 		XmlNodeList _nodeList;
 
-		// Retries until it finds an entry that is neither this app nor the last one shown. If N is
-		// 1, or every other entry is this app, this loop never ends and the frame hangs.
+		// Counts the entries that are neither this app nor the last one shown. With none, the last
+		// one shown comes again; with no ad shown yet either, there is nothing to load.
+		int _otherApps = 0;
+		for(int i=0;i<totalNumbOfBgAppsAvailableInXML;i++)
+			if(i != currentInterstialAdNumb && maDocument.GetElementsByTagName("IntstialApp" + (i+1))[0].ChildNodes.Item(4).InnerText != theseAppUniqueName)
+				_otherApps++;
+		if(_otherApps == 0 && currentInterstialAdNumb < 0)
+		{
+			isLoadingInterstialAd = false;
+			if(finishedLoading!=null)
+				finishedLoading(false);
+			yield break;
+		}
+
+		// Retries until it finds an entry that is neither this app nor, while another is left, the
+		// last one shown.
 		do {
 
 			// The int overload of Random.Range excludes the maximum, so the result is 0..N-1 and
@@ -275,7 +289,7 @@ public class XmlDownloaderUnityScript : MonoBehaviour{
 		
 			_uniqueName = _nodeList[0].ChildNodes.Item(4).InnerText;
 		
-		} while(_uniqueName == theseAppUniqueName || appNumber == currentInterstialAdNumb);
+		} while(_uniqueName == theseAppUniqueName || (appNumber == currentInterstialAdNumb && _otherApps > 0));
 
 		Debug.Log ("Unique Name interStial "+appNumber + " and current Inter Numbe " + currentInterstialAdNumb);
 		
@@ -337,6 +351,8 @@ public class XmlDownloaderUnityScript : MonoBehaviour{
 		{
 			Debug.Log("Error while downloading icon Img"+_interstialDlingClient.error + " and iconImg Url " + _downloadImgLinkName); 
 			interstialImgDownloaded = false;
+			// Lets a later LoadInterstialAd try again.
+			isLoadingInterstialAd = false;
 			if(finishedLoading!=null)
 				finishedLoading(false);
 

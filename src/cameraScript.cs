@@ -43,7 +43,7 @@ public class cameraScript : MonoBehaviour {
 		Debug.Log(maxAllowedDistRight+" and left "+maxAllowedDistLeft);
 	}
 	
-	void FixedUpdate()
+	void Update()
 	{
 		//can move camera
 		if(MoveCamera)

@@ -142,8 +142,9 @@ public class readTextFile : MonoBehaviour
 				
 				char separator ='\n';
 				
-				// Splitting only on newline keeps any carriage return at the end of each lyric.
-				resultArray =result.Split(separator); // separate all the line read from the text File 
+				// Splitting only on newline keeps any carriage return at the end of each lyric. The
+				// newlines that end the file are dropped first, so no empty line follows the last lyric.
+				resultArray =result.TrimEnd(separator).Split(separator); // separate all the line read from the text File 
 				// Reads all lines of the text file and saves it in an array .Separate line with '\n' character				
 				
 				intializeObjects(); // do the required initializations 

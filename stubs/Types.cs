@@ -222,9 +222,8 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; private set; }
 
 		public static Touch GetTouch(int index) => touches[index];
-		public static bool GetKey(KeyCode key) => keys.Contains(key);
-		public static bool GetKey(string name) => GetKey(Enum.Parse<KeyCode>(name, true));
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !lastKeys.Contains(key);
+		public static bool GetKeyDown(string name) => GetKeyDown(Enum.Parse<KeyCode>(name, true));
 		public static bool GetMouseButton(int button) => mouseButton;
 		public static bool GetMouseButtonDown(int button) => mouseButton && !lastMouseButton;
 

@@ -37,11 +37,14 @@ public class HomeTests : Scene
 
 	static string Entry(string tag, params string[] children) => "<" + tag + ">" + string.Concat(children.Select(c => "<c>" + System.Security.SecurityElement.Escape(c) + "</c>")) + "</" + tag + ">";
 
-	/// <summary>One other app and this one ("Rhymes") in each list, and two other interstitials.</summary>
-	string Feed(bool ownEntry, string icon, string tablet, string banner)
+	/// <summary>
+	/// One other app and this one ("Rhymes") in each list; of the interstitials this one comes first,
+	/// then two other entries, of which the count may leave some out.
+	/// </summary>
+	string Feed(bool ownEntry, string icon, string tablet, string banner, int interstitials = 3)
 	{
 		string other = "https://store.example/funsongs?id=1";
-		string feed = "<feed><NumberOfApps>2</NumberOfApps><NumberOfBGApps>3</NumberOfBGApps><NumberOfBannerApps>2</NumberOfBannerApps>"
+		string feed = "<feed><NumberOfApps>2</NumberOfApps><NumberOfBGApps>" + interstitials + "</NumberOfBGApps><NumberOfBannerApps>2</NumberOfBannerApps>"
 			+ (ownEntry ? Entry("Rhymes", Url("bg"), "10,20,30") : "")
 			+ Entry("app1", Url(icon), other + "&os=android", other + "&os=ios", "Fun Songs", "FunSongs") + Entry("app2", "", "", "", "Rhymes", "Rhymes")
 			+ Entry("IntstialApp1", "", "", "", "Rhymes", "Rhymes", "", "")
@@ -49,7 +52,7 @@ public class HomeTests : Scene
 			+ Entry("IntstialApp3", "", other + "&os=android", other + "&os=ios", "Fun Songs", "FunSongs", Url("phone"), Url(tablet))
 			+ Entry("banner1", Url(banner), other + "&os=android", other + "&os=ios", "Sing along", "FunSongs") + Entry("banner2", "", "", "", "Rhymes", "Rhymes")
 			+ "</feed>";
-		string path = Path.Combine(folder, (ownEntry ? "feed" : "other") + icon + tablet + banner + ".xml");
+		string path = Path.Combine(folder, (ownEntry ? "feed" : "other") + icon + tablet + banner + interstitials + ".xml");
 		File.WriteAllText(path, feed);
 		return "file://" + path;
 	}
@@ -191,6 +194,18 @@ public class HomeTests : Scene
 			Assert.True(ButtonIconScript.interstitialAdsShowing);
 			Assert.Equal(width, xml.interstialImg.texture.width);
 		}
+
+		// With one other interstitial in the feed it comes again; with only this app's, none loads.
+		foreach (var (interstitials, shown) in new[] { (2, true), (1, false) })
+		{
+			EngineHost.Reset();
+			ButtonIconScript.interstitialAdsShowing = false;
+			feedUrl = Feed(true, "icon", "tablet", "banner", interstitials);
+			LoadHome();
+			canvas.InterstialAdClickedOrClosed(false);
+			xml.LoadInterstialAd();
+			Assert.Equal(shown, ButtonIconScript.interstitialAdsShowing);
+		}
 	}
 
 	List<object> AppOfFeed()
@@ -221,6 +236,9 @@ public class HomeTests : Scene
 		LoadHome();
 		Assert.False(ButtonIconScript.interstitialAdsShowing || canvas.interstitialImg.gameObject.activeSelf);
 		Assert.Equal(new object[] { null, null, null, null }, AppOfFeed());
+		Png("missing", 4, 3);
+		xml.LoadInterstialAd();
+		Assert.True(ButtonIconScript.interstitialAdsShowing);
 
 		EngineHost.Reset();
 		feedUrl = Feed(false, "icon", "tablet", "banner");

@@ -51,7 +51,9 @@ public class NavigationTests : Scene
 		EngineHost.Step(Frame);
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.True(ListOfRhymes.showadmobads);
+		EngineHost.keys.Add(KeyCode.Escape);
 		EngineHost.Step(Frame);
+		Assert.Equal(1, Application.loadedLevel);
 		Assert.False(ListOfRhymes.showadmobads);
 		Assert.True(Homescript.showNRInterstitialAd);
 

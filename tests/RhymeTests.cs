@@ -97,7 +97,7 @@ public class RhymeTests : Scene
 		Assert.True(star.particles.isPlaying && audio.isPlaying);
 		Assert.Equal(0.5f, audio.volume);
 		star.gameObject.SendMessage("characterAnimationFinished");
-		Assert.False(star.particles.isPlaying);
+		Assert.False(star.particles.isPlaying || audio.isPlaying);
 	}
 
 	[Fact]
@@ -160,10 +160,11 @@ public class RhymeTests : Scene
 		EngineHost.Step(Frame);
 		Assert.Equal(8, pan.transform.position.x);
 
+		// Touch and press begin on frames too short for a physics step.
 		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
 		{
 			EngineHost.touches = new[] { new Touch { position = new Vector2(phase == TouchPhase.Began ? 1500 : 0, 500), phase = phase } };
-			EngineHost.Step(Frame);
+			EngineHost.Step(phase == TouchPhase.Began ? 0.005f : Frame);
 		}
 		Assert.Equal(23, pan.transform.position.x, 3);
 		for (int i = 0; i < 3; i++)
@@ -184,16 +185,20 @@ public class RhymeTests : Scene
 		{
 			EngineHost.mouseButton = true;
 			EngineHost.mousePosition = new Vector3(x, 500, 0);
-			EngineHost.Step(Frame);
+			EngineHost.Step(x == from ? 0.005f : Frame);
 		}
 		EngineHost.Step(Frame);
 	}
 
-	[Fact]
-	public void LyricsFollowTheSongAndStartAgainAtTheEnd()
+	/// <summary>The file is read from a folder, and through WWW from a path with a scheme, as on Android.</summary>
+	[Theory]
+	[InlineData("")]
+	[InlineData("file://")]
+	public void LyricsFollowTheSongAndStartAgainAtTheEnd(string scheme)
 	{
 		EngineHost.streamingAssetsPath = Directory.CreateTempSubdirectory().FullName;
 		File.WriteAllLines(Path.Combine(EngineHost.streamingAssetsPath, "lyrics.txt"), new[] { "00:00.0 | one", "00:01.0 | two", "00:02.0 | " });
+		EngineHost.streamingAssetsPath = scheme + EngineHost.streamingAssetsPath;
 		readTextFile lyrics = Make<readTextFile>("Lyrics");
 		lyrics.fileName = "lyrics.txt";
 		lyrics.lyricsText_NewText = Make<UnityEngine.UI.Text>("LyricsText");

@@ -51,9 +51,11 @@ public abstract class Scene
 		EngineHost.Step(Frame);
 	}
 
-	/// <summary>Escape down for one frame, then a frame for what that started.</summary>
+	/// <summary>Escape held for two frames, as a press lasts, then a frame for what that started.</summary>
 	protected static void Escape()
 	{
+		EngineHost.keys.Add(KeyCode.Escape);
+		EngineHost.Step(Frame);
 		EngineHost.keys.Add(KeyCode.Escape);
 		EngineHost.Step(Frame);
 		EngineHost.Step(Frame);
