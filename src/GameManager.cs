@@ -8,14 +8,14 @@ public class GameManager : MonoBehaviour {
 
 	public GameObject loadingtxt;
 
-	GameObject gm;
+	GameObject bgMusic;
 
 
 	// Use this for initialization
 	void Start () {
 		// Requires an object named BackgroundMusic in the scene. Without it, Find returns null and
 		// reading .gameObject on it throws.
-		gm = GameObject.Find("BackgroundMusic").gameObject;
+		bgMusic = GameObject.Find("BackgroundMusic").gameObject;
 		if(loadingtxt != null)
 		{
 			loadingtxt.SetActive(false);
@@ -79,20 +79,20 @@ public class GameManager : MonoBehaviour {
 
 		// Runs after LoadLevel is requested, which still works because the load completes at the
 		// end of the frame.
-		gm.GetComponent<backgroundMusic>().changeMusic ();
+		bgMusic.GetComponent<backgroundMusic>().changeMusic ();
 	}
 
-	public void OpenRhymes(string i)
+	public void OpenRhymes(string sceneName)
 	{
 		if(loadingtxt != null)
 		{
 			loadingtxt.SetActive(true);
 		}
 
-		FlurryAnalytics.Instance().LogEvent("Clicked - "+i);
-		Debug.Log("Clicked - "+i);
-		gm.GetComponent<backgroundMusic>().stopMusic ();
+		FlurryAnalytics.Instance().LogEvent("Clicked - "+sceneName);
+		Debug.Log("Clicked - "+sceneName);
+		bgMusic.GetComponent<backgroundMusic>().stopMusic ();
 		// The argument is a scene name, and the same string is sent to Flurry.
-		Application.LoadLevel (i);
+		Application.LoadLevel (sceneName);
 	}
 }
