@@ -42,13 +42,13 @@ public class ParentalGateScript : MonoBehaviour {
 	public static int digit2;
 
 	/// <summary>
-	/// number typed by user.
+	/// first digit typed by user.
 	/// </summary>
-	public static int temp1 = -1;
+	public static int typedDigit1 = -1;
 	/// <summary>
 	/// typed second digit.
 	/// </summary>
-	public static int temp2 = -1;
+	public static int typedDigit2 = -1;
 	/// <summary>
 	/// flag to check if interstitial clicked
 	/// </summary>
@@ -70,19 +70,19 @@ public class ParentalGateScript : MonoBehaviour {
 	{
 		// Digits arrive one per call; -1 marks a slot not yet typed. The first digit is echoed in
 		// the question.
-		if(temp1==-1)
+		if(typedDigit1==-1)
 		{
-			temp1 = response;
-			questiontxt.text = "What is  "+a+" + "+b+" = "+temp1+"_";
-		}else if(temp2==-1)
+			typedDigit1 = response;
+			questiontxt.text = "What is  "+a+" + "+b+" = "+typedDigit1+"_";
+		}else if(typedDigit2==-1)
 		{
-			temp2 = response;
+			typedDigit2 = response;
 		}
 
 		//two digit answer
-		if(noofdigits==2 && temp2>=0)
+		if(noofdigits==2 && typedDigit2>=0)
 		{
-			if(temp1==digit1 && temp2==digit2)
+			if(typedDigit1==digit1 && typedDigit2==digit2)
 			{
 				wronganstxt.text = string.Empty;
 				if(interstitialAdsClicked)
@@ -99,13 +99,13 @@ public class ParentalGateScript : MonoBehaviour {
 			{
 				wronganstxt.text = "Wrong Answer. Try Again.";
 				questiontxt.text = "What is  "+a+" + "+b+" = ?";
-				temp1 = -1;
-				temp2 = -1;
+				typedDigit1 = -1;
+				typedDigit2 = -1;
 			}
 			//one digit answer 
-		}else if(noofdigits==1 && temp1>=0)
+		}else if(noofdigits==1 && typedDigit1>=0)
 		{
-			if(temp1==digit1)
+			if(typedDigit1==digit1)
 			{
 				wronganstxt.text = string.Empty;
 				if(interstitialAdsClicked)
@@ -122,8 +122,8 @@ public class ParentalGateScript : MonoBehaviour {
 			{
 				wronganstxt.text = "Wrong Answer. Try Again.";
 				questiontxt.text = "What is  "+a+" + "+b+" = ?";
-				temp1 = -1;
-				temp2 = -1;
+				typedDigit1 = -1;
+				typedDigit2 = -1;
 			}
 		}
 		
@@ -152,8 +152,8 @@ public class ParentalGateScript : MonoBehaviour {
 		}
 		questiontxt.text = "What is  "+a+" + "+b+" = ?";
 		wronganstxt.text = string.Empty;
-		temp1 = -1;
-		temp2 = -1;
+		typedDigit1 = -1;
+		typedDigit2 = -1;
 		// A new question also clears which ad type opened the gate, so callers set that flag after
 		// calling Question.
 		interstitialAdsClicked= false;
