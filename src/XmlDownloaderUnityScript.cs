@@ -70,9 +70,9 @@ public class XmlDownloaderUnityScript : MonoBehaviour{
 
 	public delegate void ParentalGate_Handler ();
 	public delegate void SlowConnection_Handler ();
-	public delegate void nelInterStialAd(bool _status);
+	public delegate void InterstialAd_Handler(bool _status);
 
-	public static event nelInterStialAd finishedLoading;
+	public static event InterstialAd_Handler finishedLoading;
 	
 	public static event ParentalGate_Handler show_ParentalGate;
 
