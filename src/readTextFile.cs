@@ -92,17 +92,15 @@ public class readTextFile : MonoBehaviour
 			}			
 			// A cue is shown only while another cue follows it, so the last line of the file is
 			// never displayed; its start time acts as the end of the song for the branch below.
-			if(myAudioSource.time>= float.Parse(timeArray[indexCount]) && indexCount <timeArray.Length-1) // MP2:2.0: syncs the text with the audio .Is fetched back every 0.2 seconds
+			if(myAudioSource.time>= float.Parse(timeArray[indexCount]) && indexCount <timeArray.Length-1) // syncs the text with the audio .Is fetched back every 0.2 seconds
 			{
-				string myString =textArray[indexCount].ToString();
-				lyricsText_NewText.text=myString;
+				lyricsText_NewText.text=textArray[indexCount];
 				
 				indexCount++;
 			}
 			else if( indexCount>0 && myAudioSource.time< float.Parse(timeArray[timeArray.Length-1])) // the current song time is more than the current text but less than the total musics ending time , so keep displaying the current text . this avoids sudden vanishing of the text between the lines
 			{
-				string myString =textArray[indexCount-1].ToString();
-				lyricsText_NewText.text=myString;	
+				lyricsText_NewText.text=textArray[indexCount-1];	
 			}
 			else // song has ended
 			{
@@ -136,9 +134,6 @@ public class readTextFile : MonoBehaviour
 			 yield return www;
 			 
 			 string result = www.text;
-				StringReader streamReader = new StringReader(www.text);	
-				
-				result =streamReader.ReadToEnd();
 				
 				char separator ='\n';
 				
