@@ -165,9 +165,8 @@ namespace UnityEngine
 		internal static int frame;
 		static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
 
-		/// <summary>Game time in seconds, and how far the 0.02 s physics steps have caught up with it.</summary>
+		/// <summary>Game time in seconds.</summary>
 		public static double time;
-		static double fixedTime;
 		public static int screenWidth, screenHeight;
 		public static RuntimePlatform platform;
 		public static string deviceModel, streamingAssetsPath, openedURL;
@@ -195,7 +194,7 @@ namespace UnityEngine
 			scenes.Clear();
 			levelToLoad = null;
 			Application.loadedLevel = 0;
-			time = fixedTime = 0;
+			time = 0;
 			screenWidth = 1600;
 			screenHeight = 1000;
 			platform = RuntimePlatform.LinuxPlayer;
@@ -210,18 +209,13 @@ namespace UnityEngine
 			Input.Take();
 		}
 
-		/// <summary>
-		/// One frame: input, Starts, FixedUpdate once a physics step (none on a short frame), Update,
-		/// coroutines, Invokes, audio, then a level load.
-		/// </summary>
+		/// <summary>One frame: input, Starts, Update, coroutines, Invokes, audio, then a level load.</summary>
 		public static void Step(float deltaTime)
 		{
 			frame++;
 			time += deltaTime;
 			Input.Take();
 			EachScript(b => { b.started = true; Call(b, "Start"); }, false);
-			for (; fixedTime + 0.02 <= time; fixedTime += 0.02)
-				EachScript(b => Call(b, "FixedUpdate"), true);
 			EachScript(b => Call(b, "Update"), true);
 			foreach (Coroutine c in coroutines.ToList())
 				if (c.Due && !c.Resume())
